@@ -276,6 +276,10 @@ namespace MelreVan
 
         private void Form1_Load(object sender, System.EventArgs e)
         {
+            // The screens are laid out for a 240 x 268 client area, with the toolbar docked below
+            // it. The toolbar has its real height only once its handle exists, so this is set here.
+            ClientSize=new Size(240, 268+toolBar1.Height);
+
             if(bSaveOnExit)
             {
                 PortfolioFile=Form1.settings.GetString("PortfolioFile");
@@ -754,6 +758,7 @@ namespace MelreVan
             this.toolBar1.Buttons.Add(this.Mode5Button);
             this.toolBar1.Buttons.Add(this.AlertButton);
             this.toolBar1.ImageList = this.imageList1;
+            this.toolBar1.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.toolBar1.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBar1_ButtonClick);
 
             // 
@@ -1862,9 +1867,10 @@ f=sl1c1baohgv&e=.csv
                 return;
             }
 
-            // Create clear SymbolListView
+            // Create clear SymbolListView. Clear removes the columns too, and the Details view
+            // shows no item without one.
             SymbolListView.Clear();
-            SymbolListView.Focus();
+            SymbolListView.Columns.Add("Symbol", 200, HorizontalAlignment.Left);
             for(int i=0; i<StockData.stocks.Count; i++)
             {
                 RTDataCollection rdc=(RTDataCollection) StockData.stocks[i];
@@ -1875,6 +1881,8 @@ f=sl1c1baohgv&e=.csv
 
             SymbolListView.Visible=true;
             SymbolListView.BringToFront();
+            // Only a visible list can take the focus that Enter needs.
+            SymbolListView.Focus();
         }
 
         private void menuItem_Stop_Click(object sender, System.EventArgs e)
@@ -2216,6 +2224,18 @@ f=sl1c1baohgv&e=.csv
         }
 
         // Key Handling
+        // The framework takes the arrow keys as dialog keys and moves the focus with them, so
+        // they never reach Form1_KeyDown. They are handed to it here instead.
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            if(keyData==Keys.Left || keyData==Keys.Right || keyData==Keys.Up || keyData==Keys.Down)
+            {
+                Form1_KeyDown(this, new KeyEventArgs(keyData));
+                return true;
+            }
+            return base.ProcessDialogKey(keyData);
+        }
+
         private void Form1_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             switch(e.KeyValue)

@@ -21,6 +21,12 @@ namespace MelreVan
 			bw.Write(price);
 		}
 
+		public void read(BinaryReader br)
+		{
+			dt=new DateTime(br.ReadInt64());
+			price=br.ReadSingle();
+		}
+
 	}
 	/// <summary>
 	/// Intraday history for one ticker plus its latest quote fields, kept in a fixed buffer of one
@@ -77,6 +83,32 @@ namespace MelreVan
 			for(int i=0;i<Count;i++)
 			{
 				collection[i].write(bw);
+			}
+		}
+
+		public void read(BinaryReader br)
+		{
+			bOnTop=br.ReadBoolean();
+			symbol=br.ReadString();
+			stands_for=br.ReadString();
+
+			current_price=br.ReadSingle();
+			last_trade_time=new DateTime(br.ReadInt64());
+			current_bid=br.ReadSingle();
+			current_ask=br.ReadSingle();
+
+			today_open=br.ReadSingle();
+			today_high=br.ReadSingle();
+			today_low=br.ReadSingle();
+			today_vol=br.ReadInt64();
+			today_change=br.ReadSingle();
+			today_change_per=br.ReadSingle();
+
+			Count=br.ReadInt32();
+			startIndex=br.ReadInt32();
+			for(int i=0;i<Count;i++)
+			{
+				collection[i].read(br);
 			}
 		}
 

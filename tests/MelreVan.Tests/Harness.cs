@@ -1,0 +1,102 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using MelreVan;
+using Xunit;
+
+// The tests share the program's static state (StockData.stocks, Form1's settings), so they run
+// one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MelreVan.Tests
+{
+	/// <summary>
+	/// Starts the program's parts as Form1.Main joins them, and reaches its private members.
+	/// </summary>
+	static class Harness
+	{
+		public static string Dir=Path.GetDirectoryName(typeof(Form1).Assembly.Location);
+
+		/// <summary>
+		/// What Main does before Application.Run, from the defaults alone, then the main window,
+		/// shown so that its Load runs.
+		/// </summary>
+		public static Form1 StartMainWindow(params RTDataCollection[] stocks)
+		{
+			File.Delete(Path.Combine(Dir, "MelreVan.settings"));
+			Form1.settings=new Settings(SettingDefaults.Values);
+			Form1.bRealtimeECN=Form1.settings.GetBool("UseRealtimeECN");
+			Form1.bSaveOnExit=Form1.settings.GetBool("Auto_Save_Load");
+			Form1.TimeZoneOffset=Form1.settings.GetInt("TimeZoneOffset");
+			Form1.QuoteInterval=Form1.settings.GetInt("QuoteInterval");
+			StockData.stocks.Clear();
+			StockData.stocks.AddRange(stocks);
+			Form1 form=new Form1();
+			form.Show();
+			return form;
+		}
+
+		public static object Call(object o, string name, params object[] args)
+		{
+			return o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args);
+		}
+
+		public static T Get<T>(object o, string name)
+		{
+			return (T) typeof(Form1).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+		}
+
+		/// <summary>
+		/// Runs action while closing each message box that it opens, and returns how many it
+		/// closed.
+		/// </summary>
+		public static int ClosingMessageBoxes(Action action)
+		{
+			int closed=0;
+			System.Windows.Forms.Timer timer=new System.Windows.Forms.Timer();
+			timer.Interval=100;
+			timer.Tick+=delegate
+			{
+				foreach(Form f in new ArrayList(Application.OpenForms))
+				{
+					if(f.GetType().Name=="MessageBoxForm") { f.Close(); closed++; }
+				}
+			};
+			timer.Start();
+			try { action(); }
+			finally { timer.Dispose(); }
+			return closed;
+		}
+
+		/// <summary>
+		/// Starts the stand-in quote service on a free loopback port with the given recorded
+		/// lines, and points the program's proxy at it as Main does from the settings.
+		/// </summary>
+		public static void StartQuoteServer(params string[] lines)
+		{
+			string file=Path.GetTempFileName();
+			File.WriteAllLines(file, lines);
+			TcpListener probe=new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port=((IPEndPoint) probe.LocalEndpoint).Port;
+			probe.Stop();
+			Thread t=new Thread(delegate() { QuoteServer.QuoteServer.Main(new string[] { file, "" + port }); });
+			t.IsBackground=true;
+			t.Start();
+			for(int i=0; ; i++)
+			{
+				try { new TcpClient("127.0.0.1", port).Close(); break; }
+				catch(SocketException) { if(i==50) throw; Thread.Sleep(100); }
+			}
+			WebProxy myProxy=new WebProxy("127.0.0.1", port);
+#pragma warning disable 618
+			System.Net.GlobalProxySelection.Select=myProxy;
+#pragma warning restore 618
+		}
+	}
+}
