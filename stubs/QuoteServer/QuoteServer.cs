@@ -142,12 +142,9 @@ namespace QuoteServer
 		{
 			ArrayList lines=(ArrayList) quotes[symbol];
 			if(lines==null) return null;
-			lock(this)
-			{
-				int n=(int) next[symbol];
-				if(n<lines.Count-1) next[symbol]=n+1;
-				return (string[]) lines[n];
-			}
+			int n=(int) next[symbol];
+			if(n<lines.Count-1) next[symbol]=n+1;
+			return (string[]) lines[n];
 		}
 
 		static string Field(string symbol, string[] rec, string tag)
