@@ -52,25 +52,32 @@ namespace MelreVan.Tests
 		}
 
 		/// <summary>
-		/// Runs action while closing each message box that it opens, and returns how many it
-		/// closed.
+		/// Runs action while answering each message box that it opens with the button of the
+		/// given result, or closing it, and handing each other dialog to dialog; returns the
+		/// message boxes' texts.
 		/// </summary>
-		public static int ClosingMessageBoxes(Action action)
+		public static ArrayList ClosingMessageBoxes(Action action, DialogResult answer=DialogResult.None, Action<Form> dialog=null)
 		{
-			int closed=0;
+			ArrayList texts=new ArrayList();
 			System.Windows.Forms.Timer timer=new System.Windows.Forms.Timer();
 			timer.Interval=100;
 			timer.Tick+=delegate
 			{
 				foreach(Form f in new ArrayList(Application.OpenForms))
 				{
-					if(f.GetType().Name=="MessageBoxForm") { f.Close(); closed++; }
+					if(f.GetType().Name=="MessageBoxForm")
+					{
+						texts.Add(f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f));
+						Button button=Array.Find((Button[]) f.GetType().GetField("buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f), b => b!=null && b.DialogResult==answer);
+						if(button!=null) button.PerformClick(); else f.Close();
+					}
+					else if(!(f is Form1) && dialog!=null) dialog(f);
 				}
 			};
 			timer.Start();
 			try { action(); }
 			finally { timer.Dispose(); }
-			return closed;
+			return texts;
 		}
 
 		/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -97,7 +98,7 @@ namespace MelreVan.Tests
 
 				File.WriteAllBytes(file, new byte[] { 99, 0, 0, 0, 0, 0, 0, 0 });
 				bool loaded=true;
-				Assert.Equal(1, ClosingMessageBoxes(delegate { loaded=(bool) Call(form, "LoadData", file); }));
+				Assert.Single(ClosingMessageBoxes(delegate { loaded=(bool) Call(form, "LoadData", file); }));
 				Assert.False(loaded);
 				Assert.Equal(2, StockData.stocks.Count);
 			}
@@ -105,21 +106,87 @@ namespace MelreVan.Tests
 		}
 
 		[Fact]
-		public void GetOwnerReadsTheOwnerKey()
+		public void RegistrationWithAWrongCodeEndsInAnErrorAndStoresNothing()
 		{
 			byte[] value=new byte[80];
 			System.Text.Encoding.Unicode.GetBytes("Ada Lovelace").CopyTo(value, 0);
 			using(RegistryKey key=Microsoft.Win32.Registry.CurrentUser.CreateSubKey("ControlPanel\\Owner"))
 				key.SetValue("Owner", value, RegistryValueKind.Binary);
+			Form1 form=StartMainWindow();
 			try
 			{
-				Assert.Equal("Ada Lovelace", Form1.GetOwner());
+				string owner=null;
+				ArrayList texts=ClosingMessageBoxes(delegate { Call(form, "menuItem_Registration_Click", null, EventArgs.Empty); }, DialogResult.OK, delegate(Form f)
+				{
+					RegForm reg=(RegForm) f;
+					owner=reg.textBox_OwnerName.Text;
+					reg.textBox_Code.Text="wrong";
+					reg.Close();
+				});
+				Assert.Equal("Ada Lovelace", owner);
+				Assert.Equal(new object[] { "Registration error" }, texts.ToArray());
+				Assert.False(Form1.bRegistered);
+				Assert.Equal("", new Settings(SettingDefaults.Values).GetString("RegistrationCode"));
+
+				Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("ControlPanel\\Owner");
+				texts=ClosingMessageBoxes(delegate { Call(form, "menuItem_Registration_Click", null, EventArgs.Empty); });
+				Assert.StartsWith("System's Owner Information cannot be empty", (string) Assert.Single(texts));
 			}
 			finally
 			{
-				Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("ControlPanel\\Owner");
+				form.Dispose();
+				Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("ControlPanel\\Owner", false);
 			}
-			Assert.Equal("", Form1.GetOwner());
+		}
+
+		[Fact]
+		public void ClearDataEmptiesTheCurrentChartOrAllCharts()
+		{
+			RTDataCollection[] stocks={ new RTDataCollection("MSFT"), new RTDataCollection("IBM"), new RTDataCollection("ORCL") };
+			foreach(RTDataCollection rdc in stocks)
+			{
+				rdc.current_price=10;
+				rdc.Set(new DateTime(2006, 7, 19, 9, 30, 0), 10);
+			}
+			Form1 form=StartMainWindow(stocks);
+			try
+			{
+				Call(form, "Form1_KeyDown", form, new KeyEventArgs(Keys.Right));
+				ClosingMessageBoxes(delegate { Call(form, "menuItem_ClearDataCurrent_Click", null, EventArgs.Empty); }, DialogResult.Yes);
+				Assert.Equal(new[] { 1, 0, 1 }, Array.ConvertAll(stocks, rdc => rdc.Count));
+
+				ClosingMessageBoxes(delegate { Call(form, "menuItem_ClearDataAll_Click", null, EventArgs.Empty); }, DialogResult.Yes);
+				Assert.Equal(new[] { 0, 0, 0 }, Array.ConvertAll(stocks, rdc => rdc.Count));
+				Assert.Equal(new[] { 10f, 10f, 10f }, Array.ConvertAll(stocks, rdc => rdc.current_price));
+			}
+			finally { form.Dispose(); }
+		}
+
+		[Fact]
+		public void ClosingTheMainWindowSavesThePortfolioAndTheSettings()
+		{
+			string file=Path.GetTempFileName();
+			RTDataCollection msft=new RTDataCollection("MSFT");
+			msft.current_price=22.5f;
+			Form1 form=StartMainWindow(msft);
+			try
+			{
+				Form1.bSaveOnExit=true;
+				Form1.bRealtimeECN=false;
+				Form1.TimeZoneOffset=-5;
+				Form1.PortfolioFile=file;
+				Assert.Empty(ClosingMessageBoxes(delegate { form.Close(); }));
+
+				Settings next=new Settings(SettingDefaults.Values);
+				Assert.False(next.GetBool("UseRealtimeECN"));
+				Assert.True(next.GetBool("Auto_Save_Load"));
+				Assert.Equal(file, next.GetString("PortfolioFile"));
+				Assert.Equal(-5, next.GetInt("TimeZoneOffset"));
+				StockData.stocks.Clear();
+				Assert.True((bool) Call(form, "LoadData", file));
+				Assert.Equal(22.5f, ((RTDataCollection) Assert.Single(StockData.stocks)).current_price);
+			}
+			finally { form.Dispose(); File.Delete(file); }
 		}
 
 		[Fact]
@@ -169,20 +236,20 @@ namespace MelreVan.Tests
 		}
 
 		[Fact]
-		public void ArrowKeysPageThroughThePortfolio()
+		public void ArrowKeysPageThroughThePortfolioUnlessTheSymbolListIsShown()
 		{
 			Form1 form=StartMainWindow(new RTDataCollection("A"), new RTDataCollection("B"), new RTDataCollection("C"));
 			try
 			{
-				ToolBar toolBar=Get<ToolBar>(form, "toolBar1");
 				Func<Keys, int> press=delegate(Keys key)
 				{
-					// The key as the message loop hands it to the focused control.
-					Message m=Message.Create(toolBar.Handle, 0x100, (IntPtr) key, IntPtr.Zero);
-					toolBar.PreProcessMessage(ref m);
+					// The key as the message loop hands it to the control that has the focus.
+					Control focused=form.ActiveControl ?? form;
+					Message m=Message.Create(focused.Handle, 0x100, (IntPtr) key, IntPtr.Zero);
+					focused.PreProcessMessage(ref m);
 					return Get<int>(form, "current_idx");
 				};
-				toolBar.Focus();
+				Get<ToolBar>(form, "toolBar1").Focus();
 				Assert.Equal(1, press(Keys.Right));
 				Assert.Equal(2, press(Keys.Down));
 				Assert.Equal(2, press(Keys.Down));
@@ -195,6 +262,16 @@ namespace MelreVan.Tests
 				Assert.Equal(2, press(Keys.Right));
 				Assert.Equal(2, press(Keys.Right));
 				Assert.Equal(0, press(Keys.Left));
+
+				// A stock chosen from the list leaves the hidden list with the focus.
+				Call(form, "cmd_Mode1");
+				ListView list=Get<ListView>(form, "SymbolListView");
+				Call(form, "cmd_SymbolList");
+				Assert.Equal(0, press(Keys.Down));
+				list.Items[1].Selected=true;
+				Call(form, "SymbolListView_ItemActivate", list, EventArgs.Empty);
+				Assert.Equal(2, press(Keys.Down));
+				Assert.Equal(1, press(Keys.Up));
 			}
 			finally { form.Dispose(); }
 		}

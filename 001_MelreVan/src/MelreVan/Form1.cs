@@ -2224,16 +2224,17 @@ f=sl1c1baohgv&e=.csv
         }
 
         // Key Handling
-        // The framework takes the arrow keys as dialog keys and moves the focus with them, so
-        // they never reach Form1_KeyDown. They are handed to it here instead.
-        protected override bool ProcessDialogKey(Keys keyData)
+        // The framework takes the arrow keys as dialog keys, and a focused control such as the
+        // hidden symbol list as input keys, so they never reach Form1_KeyDown. While the list is
+        // hidden they are handed to it here, before any control sees them.
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            if(keyData==Keys.Left || keyData==Keys.Right || keyData==Keys.Up || keyData==Keys.Down)
+            if(!SymbolListView.Visible && (keyData==Keys.Left || keyData==Keys.Right || keyData==Keys.Up || keyData==Keys.Down))
             {
                 Form1_KeyDown(this, new KeyEventArgs(keyData));
                 return true;
             }
-            return base.ProcessDialogKey(keyData);
+            return base.ProcessCmdKey(ref msg, keyData);
         }
 
         private void Form1_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
