@@ -2225,11 +2225,11 @@ f=sl1c1baohgv&e=.csv
 
         // Key Handling
         // The framework takes the arrow keys as dialog keys, and a focused control such as the
-        // hidden symbol list as input keys, so they never reach Form1_KeyDown. While the list is
-        // hidden they are handed to it here, before any control sees them.
+        // hidden symbol list as input keys, so they never reach Form1_KeyDown. While neither the
+        // list nor the Add Symbol box is shown they are handed to it here, before any control sees them.
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            if(!SymbolListView.Visible && (keyData==Keys.Left || keyData==Keys.Right || keyData==Keys.Up || keyData==Keys.Down))
+            if(!SymbolListView.Visible && !PopupAddSymbol.Visible && (keyData==Keys.Left || keyData==Keys.Right || keyData==Keys.Up || keyData==Keys.Down))
             {
                 Form1_KeyDown(this, new KeyEventArgs(keyData));
                 return true;
