@@ -251,6 +251,7 @@ namespace ColorControls
 
             g.DrawString(this.Text, f, txtbrush, x, y);
 
+            brush.Dispose(); txtbrush.Dispose(); Txtpen.Dispose(); Borderpen.Dispose();
 
         }
         #endregion

@@ -82,9 +82,10 @@ namespace MelreVan.Tests
 
 		/// <summary>
 		/// Starts the stand-in quote service on a free loopback port with the given recorded
-		/// lines, and points the program's proxy at it as Main does from the settings.
+		/// lines, and points the program's proxy at it as Main does from the settings; returns its
+		/// port.
 		/// </summary>
-		public static void StartQuoteServer(params string[] lines)
+		public static int StartQuoteServer(params string[] lines)
 		{
 			string file=Path.GetTempFileName();
 			File.WriteAllLines(file, lines);
@@ -104,6 +105,7 @@ namespace MelreVan.Tests
 #pragma warning disable 618
 			System.Net.GlobalProxySelection.Select=myProxy;
 #pragma warning restore 618
+			return port;
 		}
 	}
 }

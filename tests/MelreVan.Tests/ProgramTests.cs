@@ -208,6 +208,25 @@ namespace MelreVan.Tests
 			Assert.Equal(-5, Form1.TimeZoneOffset);
 			Assert.Equal(3, Form1.QuoteInterval);
 			Assert.Equal(3, new Settings(SettingDefaults.Values).GetInt("QuoteInterval"));
+
+			// Use proxy with the port or the server left empty.
+			form=StartMainWindow();
+			try
+			{
+				foreach(string[] proxy in new[] { new[] { "127.0.0.1", "" }, new[] { "", "8080" } })
+				{
+					ClosingMessageBoxes(delegate { Call(form, "menuItem_Settings_Click", null, EventArgs.Empty); }, DialogResult.None, delegate(Form d)
+					{
+						SettingsForm s=(SettingsForm) d;
+						s.UseProxyCheckBox.Checked=true;
+						s.ProxyServerEdit.Text=proxy[0];
+						s.PortNumEdit.Text=proxy[1];
+						s.Close();
+					});
+					Assert.Equal(proxy[1], new Settings(SettingDefaults.Values).GetString("PortNum"));
+				}
+			}
+			finally { form.Dispose(); }
 		}
 
 		[Fact]

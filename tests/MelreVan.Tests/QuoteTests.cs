@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Net.Sockets;
+using System.Reflection;
 using Xunit;
 using static MelreVan.Tests.Harness;
 
@@ -7,11 +10,13 @@ namespace MelreVan.Tests
 	public class QuoteTests
 	{
 		/// <summary>
-		/// Start quote (or Get instant quote), then waits while the window takes the answer.
+		/// Start quote (or Get instant quote), runs meanwhile while the request is out, then waits
+		/// while the window takes the answer.
 		/// </summary>
-		static void StartQuote(Form1 form)
+		static void StartQuote(Form1 form, Action meanwhile=null)
 		{
 			Call(form, "cmd_Start");
+			if(meanwhile!=null) meanwhile();
 			DateTime end=DateTime.Now.AddSeconds(20);
 			while(DownloadThread.thread!=null && DateTime.Now<end)
 			{
@@ -28,6 +33,7 @@ namespace MelreVan.Tests
 			StartQuoteServer(
 				"MSFT,Microsoft Corporation,7/19/2006,9:30am,22.50,+0.50,22.49,22.51,22.10,22.60,22.00,1000",
 				"MSFT,Microsoft Corporation,7/19/2006,9:31am,22.60,+0.60,22.59,22.61,22.10,22.70,22.00,2000",
+				"MSFT,Microsoft Corporation,7/19/2006,9:31am,22.70,+0.70,22.69,22.71,22.10,22.70,22.00,3000",
 				"IBM,International Business Machines,7/19/2006,9:30am,76.00,-1.00,75.90,76.10,77.00,77.20,75.80,500");
 			RTDataCollection missing=new RTDataCollection("NOPE");
 			missing.current_price=5;
@@ -61,8 +67,43 @@ namespace MelreVan.Tests
 				Assert.Equal(22.6f, msft.current_price);
 				Assert.Equal(2, msft.Length);
 				Assert.Equal(22.6f, msft[1].price);
+
+				// A quote with the time of the latest sample replaces that sample's price.
+				StartQuote(form);
+				Assert.Equal(2, msft.Length);
+				Assert.Equal(22.5f, msft[0].price);
+				Assert.Equal(22.7f, msft[1].price);
 			}
 			finally { form.Dispose(); }
+		}
+
+		[Fact]
+		public void QuotesReachTheStocksAskedForWhenThePortfolioIsLoadedDuringTheRequest()
+		{
+			int port=StartQuoteServer("MSFT,Microsoft Corporation,7/19/2006,9:30am,22.50,+0.50,22.49,22.51,22.10,22.60,22.00,1000");
+			Form1 form=StartMainWindow(new RTDataCollection("ORCL"));
+			string file=Path.GetTempFileName();
+			try
+			{
+				Assert.True((bool) Call(form, "SaveData", file));
+				RTDataCollection msft=new RTDataCollection("MSFT");
+				StockData.stocks[0]=msft;
+				// The stand-in answers one request at a time, so the program's request waits
+				// while this connection is open.
+				TcpClient hold=new TcpClient("127.0.0.1", port);
+				FieldInfo symbols=typeof(Form1).GetField("symbols", BindingFlags.Static | BindingFlags.NonPublic);
+				symbols.SetValue(null, null);
+				StartQuote(form, delegate
+				{
+					while(symbols.GetValue(null)==null) System.Threading.Thread.Sleep(10);
+					Assert.True((bool) Call(form, "LoadData", file));
+					hold.Close();
+				});
+				Assert.Equal("ORCL", ((RTDataCollection) StockData.stocks[0]).symbol);
+				Assert.Equal(0f, ((RTDataCollection) StockData.stocks[0]).current_price);
+				Assert.Equal(22.5f, msft.current_price);
+			}
+			finally { form.Dispose(); File.Delete(file); }
 		}
 
 		[Fact]

@@ -25,7 +25,7 @@ namespace MelreVan
 		protected override void OnPaint( PaintEventArgs e )
 		{
 			Rectangle client = new Rectangle( 0, 0, Width, Height );
-			e.Graphics.FillRectangle( new SolidBrush(Color.Black), 0, 0, Width, Height );
+			e.Graphics.FillRectangle( Brushes.Black, 0, 0, Width, Height );
 			e.Graphics.DrawRectangle( red_pen, 0, 0, Width-1, Height-1 );
 
 			if( collection == null || collection.Length == 0 )
@@ -225,7 +225,7 @@ namespace MelreVan
 		public static void DrawStringClearly( Graphics g, string str, Font f, Brush b, int x, int y )
 		{
 			// Six black offset copies form an outline so the text stays readable over gridlines.
-			SolidBrush blackBrush = new SolidBrush( Color.Black );
+			Brush blackBrush = Brushes.Black;
 			g.DrawString( str, f, blackBrush, x+1, y );
 			g.DrawString( str, f, blackBrush, x+1, y-1 );
 			g.DrawString( str, f, blackBrush, x, y+1 );

@@ -307,6 +307,8 @@ namespace MelreVan
         public static Settings settings;
 
         protected static string symbols=null;
+        // The stocks whose symbols were requested, in the same order; the answer's rows go to them.
+        protected static ArrayList requested_stocks=null;
 
         /* http://finance.yahoo.com/d/quotes.csv?e=.csv&f=sl1d1t1c1ohgv&s=iomg+javaa+amtd */
 
@@ -1068,8 +1070,9 @@ namespace MelreVan
             StringBuilder sb=new StringBuilder();
             // The symbol list is built under the lock. LoadData takes the same lock, so a load
             // cannot replace the list halfway through.
-            lock(StockData.stocks)
+            lock(StockData.stocks.SyncRoot)
             {
+                requested_stocks=(ArrayList) StockData.stocks.Clone();
                 for(int i=0; i<StockData.stocks.Count; i++)
                 {
                     sb.Append( ((RTDataCollection) StockData.stocks[i]).ToString());
@@ -1145,11 +1148,11 @@ f=sl9c6b1a3ohgv&e=.csv
                     // value in place and the rest still update.
                     try
                     {
-                        // Response rows are matched to portfolio entries by position, not by the
-                        // symbol in the row. This relies on the server returning rows in the same
-                        // order as the symbols list. A row past the end of the list throws and is
-                        // skipped by the catch below.
-                        RTDataCollection rdc=(RTDataCollection) StockData.stocks[count];
+                        // Response rows are matched to the requested stocks by position, not by
+                        // the symbol in the row. This relies on the server returning rows in the
+                        // same order as the symbols list. A row past the end of the list throws and
+                        // is skipped by the catch below.
+                        RTDataCollection rdc=(RTDataCollection) requested_stocks[count];
 
                         string[] args=line.Split(COMMA);
                         for(int i=0; i<args.Length; i++)
@@ -1438,9 +1441,9 @@ f=sl1c1baohgv&e=.csv
                 {
                     try
                     {
-                        // Rows map to StockData.stocks by order of arrival. The symbol text in
+                        // Rows map to the requested stocks by order of arrival. The symbol text in
                         // args[0] is not used for matching.
-                        RTDataCollection rdc=(RTDataCollection) StockData.stocks[count];
+                        RTDataCollection rdc=(RTDataCollection) requested_stocks[count];
 
                         string[] args=line.Split(COMMA);
                         for(int i=0; i<args.Length; i++)
@@ -2131,7 +2134,7 @@ f=sl1c1baohgv&e=.csv
         {
             // Locking stops the download thread from building its symbol list while StockData.read
             // replaces the list.
-            lock(StockData.stocks)
+            lock(StockData.stocks.SyncRoot)
             {
                 FileStream fs=null;
 
@@ -2207,9 +2210,10 @@ f=sl1c1baohgv&e=.csv
             settings.SetValue("PortNum", f.PortNumEdit.Text);
             settings.SetValue("UseProxy", f.UseProxyCheckBox.Checked);
 
-            if(f.UseProxyCheckBox.Checked)
+            // As at start, an empty server means no proxy and a port that is not a number reads as 0.
+            if(f.UseProxyCheckBox.Checked && f.ProxyServerEdit.Text.Length>0)
             {
-                WebProxy proxy=new WebProxy(f.ProxyServerEdit.Text, Convert.ToInt32(f.PortNumEdit.Text));
+                WebProxy proxy=new WebProxy(f.ProxyServerEdit.Text, settings.GetInt("PortNum"));
                 System.Net.GlobalProxySelection.Select = proxy;
             }
             else
@@ -2351,8 +2355,13 @@ f=sl1c1baohgv&e=.csv
             }
 
             // The new symbol is inserted at the current position, so it becomes the stock being
-            // viewed. The duplicate check above compares in upper case, as stored.
-            StockData.stocks.Insert(current_idx, new RTDataCollection(InputSymbolBox.Text.ToUpper()));
+            // viewed; past the end of the list, it goes last. The duplicate check above compares in
+            // upper case, as stored.
+            if(current_idx>StockData.stocks.Count) current_idx=StockData.stocks.Count;
+            lock(StockData.stocks.SyncRoot)
+            {
+                StockData.stocks.Insert(current_idx, new RTDataCollection(InputSymbolBox.Text.ToUpper()));
+            }
             // A running download is restarted so the new symbol is fetched now instead of at the
             // next interval.
             if(DownloadThread.EnableDownload)
@@ -2421,7 +2430,10 @@ f=sl1c1baohgv&e=.csv
             menuItem_Save.Text="Save";
             current_idx=0;
             // The index is reset before the list is cleared, so the views show the empty state.
-            StockData.stocks.Clear();
+            lock(StockData.stocks.SyncRoot)
+            {
+                StockData.stocks.Clear();
+            }
             refresh();
         }
 

@@ -205,9 +205,9 @@ namespace MelreVan
 				else
 				{
 					//note: adjust value backwards
-					int i=Count-2;
-					// Finds the latest sample at or before dt, never checking the last sample. If
-					// none is found, the update is ignored.
+					int i=Count-1;
+					// Finds the latest sample at or before dt. If none is found, the update is
+					// ignored.
 					for(;i>=0;i--)
 					{
 						if (collection[i].dt <= dt) break;
