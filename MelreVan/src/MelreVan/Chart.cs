@@ -70,9 +70,9 @@ namespace MelreVan
 					continue;
 				y = calcY( collection[i].price, Y, y0 );
 				if( x0 >= 0 )
-					e.Graphics.DrawLine( white_pen, x0, yLast, x, y );
+					e.Graphics.DrawLine( wheat_pen, x0, yLast, x, y );
 				else
-					e.Graphics.DrawLine( white_pen, 0, y, x, y );
+					e.Graphics.DrawLine( wheat_pen, 0, y, x, y );
 				
 				x0 = x; yLast = y;
 			}
@@ -104,23 +104,23 @@ namespace MelreVan
 		public void drawScaleText( Graphics g )
 		{
 			int j;
-			double round;
+			double step;
 			string format = null;
 
-			// zz and py are set by calc_scale inside drawScale, so OnPaint must call drawScale
-			// before this method.
-			round = zz*py;
+			// stepMultiple and stepUnit are set by calc_scale inside drawScale, so OnPaint must call
+			// drawScale before this method.
+			step = stepMultiple*stepUnit;
 			// Picks enough decimals to show the step exactly, up to three.
-			if( Math.Round( round, 2 ) != round )
+			if( Math.Round( step, 2 ) != step )
 				format = "{0:.000}";
-			else if( Math.Round( round, 1 ) != round )
+			else if( Math.Round( step, 1 ) != step )
 				format = "{0:.00}";
-			else if( Math.Round( round, 0 ) != round )
+			else if( Math.Round( step, 0 ) != step )
 				format = "{0:.0}";
-			j = (int)(y0/round);
+			j = (int)(y0/step);
 			while( true )
 			{
-				double d = j*round;
+				double d = j*step;
 				if( d < y0 )
 				{
 					j++;
@@ -151,30 +151,30 @@ namespace MelreVan
 		public double Y; // Y轴所代表的股价范围
 		public double y0; // 最下端的股价
 		public double MaxDivide = 4;
-		protected double zz; // 增幅周期
-		protected double py; // 比例系数
+		protected double stepMultiple; // 增幅周期
+		protected double stepUnit; // 比例系数
 		public void calc_scale()
 		{
 			int length = collection.Length, j = 0, zj;
 			double y, x, a;
 			// With MaxDivide 4 this aims for about 20 candidate steps across the range, snapped to
-			// 1, 5 or 10 times a power of ten. For example, Y = 2 gives y = 0.1, a = -1, zz = 1
-			// and py = 0.1.
+			// 1, 5 or 10 times a power of ten. For example, Y = 2 gives y = 0.1, a = -1,
+			// stepMultiple = 1 and stepUnit = 0.1.
 			y = Y/(MaxDivide*5); 
 			a = Math.Floor(Math.Log(y)/Math.Log(10));
 			x = y/Math.Pow(10,a);
 			if( x > 5 )
-				zz = 10;
+				stepMultiple = 10;
 			else if( x > 1 )
-				zz = 5;
+				stepMultiple = 5;
 			else
-				zz = 1;
-			py = Math.Pow( 10, a);
+				stepMultiple = 1;
+			stepUnit = Math.Pow( 10, a);
 			j = 0;
-			zj = (int)(y0/(zz*py));
+			zj = (int)(y0/(stepMultiple*stepUnit));
 			while( true )
 			{
-				double d = zj*zz*py;
+				double d = zj*stepMultiple*stepUnit;
 				if( d < y0 )
 				{
 					zj++;
@@ -188,15 +188,15 @@ namespace MelreVan
 			// Widens the step so that about MaxDivide lines remain. For example, 21 candidate
 			// lines from 10.0 to 12.0 give ep = 6, so the step becomes 0.6.
 			int ep = (int)Math.Ceiling( j/MaxDivide );
-			zz *= ep;
+			stepMultiple *= ep;
 		}
 		public void drawScale( Graphics g )
 		{
 			calc_scale();
-			int j = (int)(y0/(zz*py));
+			int j = (int)(y0/(stepMultiple*stepUnit));
 			while( true )
 			{
-				double d = j*zz*py;
+				double d = j*stepMultiple*stepUnit;
 				if( d < y0 )
 				{
 					j++;
@@ -212,7 +212,7 @@ namespace MelreVan
 
 		protected static Pen p_PriceScale_Line = new Pen( Color.Red );
 		public RTDataCollection collection;
-		protected static Pen white_pen = new Pen( Color.Wheat );
+		protected static Pen wheat_pen = new Pen( Color.Wheat );
 		protected double X; // 共有多少时间点，也就是共有多少个数据
 		protected static Pen red_pen = new Pen( Color.Red );
 		/// <summary>

@@ -695,7 +695,7 @@ namespace MelreVan
             // menuItem_Save
             // 
             this.menuItem_Save.Text = "Save";
-            this.menuItem_Save.Click += new System.EventHandler(this.menuItem_SaveClick);
+            this.menuItem_Save.Click += new System.EventHandler(this.menuItem_Save_Click);
             // 
             // menuItem_NewPortfolio
             // 
@@ -1254,13 +1254,13 @@ f=sl9c6b1a3ohgv&e=.csv
                         int month=0, day=0, year=0;
                         int hour=0, min=0;
                         string trade_date=args[9];
-                        string[] il;
+                        string[] date_parts;
                         try
                         {
-                            il=trade_date.Split(SLASH);
-                            month=System.Convert.ToInt32(il[0]);
-                            day=System.Convert.ToInt32(il[1]);
-                            year=System.Convert.ToInt32(il[2]);
+                            date_parts=trade_date.Split(SLASH);
+                            month=System.Convert.ToInt32(date_parts[0]);
+                            day=System.Convert.ToInt32(date_parts[1]);
+                            year=System.Convert.ToInt32(date_parts[2]);
                         }
                         catch(Exception)
                         {
@@ -1273,16 +1273,15 @@ f=sl9c6b1a3ohgv&e=.csv
                             hour=Convert.ToInt32(trade_time.Substring(0, colon_index));
                             min=Convert.ToInt32(trade_time.Substring(colon_index+1, 2));
 
-                            // detect EST or EDT
-                            string eor="";
+                            string am_pm="";
                             // The am/pm suffix is read only when two characters follow the
                             // minutes. For "12:16pm", colon_index is 2, so the length must be at
                             // least 7 and the suffix is taken from index 5. Without a suffix the
                             // hour is used as given.
                             if(trade_time.Length >= colon_index+3+2)
-                                eor=trade_time.Substring(colon_index+3, 2);
+                                am_pm=trade_time.Substring(colon_index+3, 2);
 
-                            if(eor.ToLower().Equals("pm"))
+                            if(am_pm.ToLower().Equals("pm"))
                             {
                                 // Converts to a 24-hour clock. "1:30pm" becomes 13:30, while
                                 // "12:10pm" stays 12.
@@ -1290,7 +1289,7 @@ f=sl9c6b1a3ohgv&e=.csv
                                     hour+=12;
                             }
                             else
-                                if(eor.ToLower().Equals("am"))
+                                if(am_pm.ToLower().Equals("am"))
                             {
                                 // "12:05am" becomes 00:05. Other am hours are left as they are.
                                 if(hour==12) // 12:xx
@@ -1543,13 +1542,13 @@ f=sl1c1baohgv&e=.csv
                         int month=0, day=0, year=0;
                         int hour=0, min=0;
                         string trade_date=args[9];
-                        string[] il;
+                        string[] date_parts;
                         try
                         {
-                            il=trade_date.Split(SLASH);
-                            month=System.Convert.ToInt32(il[0]);
-                            day=System.Convert.ToInt32(il[1]);
-                            year=System.Convert.ToInt32(il[2]);
+                            date_parts=trade_date.Split(SLASH);
+                            month=System.Convert.ToInt32(date_parts[0]);
+                            day=System.Convert.ToInt32(date_parts[1]);
+                            year=System.Convert.ToInt32(date_parts[2]);
                         }
                         catch(Exception)
                         {
@@ -1562,21 +1561,20 @@ f=sl1c1baohgv&e=.csv
                             hour=Convert.ToInt32(trade_time.Substring(0, colon_index));
                             min=Convert.ToInt32(trade_time.Substring(colon_index+1, 2));
 
-                            // detect EST or EDT
-                            string eor="";
+                            string am_pm="";
                             // For "9:05am", colon_index is 1, so the length must be at least 6 and
                             // "am" is read from index 4. A shorter string leaves the hour
                             // unchanged.
                             if(trade_time.Length >= colon_index+3+2)
-                                eor=trade_time.Substring(colon_index+3, 2);
+                                am_pm=trade_time.Substring(colon_index+3, 2);
 
-                            if(eor.ToLower().Equals("pm"))
+                            if(am_pm.ToLower().Equals("pm"))
                             {
                                 if(hour<12) // not 12:xx
                                     hour+=12;
                             }
                             else
-                                if(eor.ToLower().Equals("am"))
+                                if(am_pm.ToLower().Equals("am"))
                                 {
                                     if(hour==12) // 12:xx
                                         hour=0;
@@ -2437,7 +2435,7 @@ f=sl1c1baohgv&e=.csv
             refresh();
         }
 
-        private void menuItem_SaveClick(object sender, System.EventArgs e)
+        private void menuItem_Save_Click(object sender, System.EventArgs e)
         {
             Save();
         }
