@@ -205,7 +205,7 @@ namespace ColorControls
         {
             Graphics g = e.Graphics;
          
-            Pen Txtpen; Pen Borderpen;
+            Pen Borderpen;
             SolidBrush brush ; SolidBrush txtbrush;            
             // Any state other than Normal paints with the pushed colours, so a new state added to
             // States would be painted like Pushed until this branch is extended.
@@ -214,7 +214,6 @@ namespace ColorControls
                
                     brush = new SolidBrush(this.NormalBtnColor);
                     txtbrush = new SolidBrush(this.NormalTxtColor);
-                    Txtpen = new Pen(this.NormalTxtColor);
                     Borderpen = new Pen(this.NormalBorderColor);
             }
 
@@ -222,7 +221,6 @@ namespace ColorControls
             {
                     brush = new SolidBrush(this.PushedBtnColor);
                     txtbrush = new SolidBrush(this.PushedTxtColor);
-                    Txtpen = new Pen(this.PushedTxtColor);
                     Borderpen = new Pen(this.PushedBorderColor);
                                
             }
@@ -233,11 +231,7 @@ namespace ColorControls
             // rectangle spans 0..74 by 0..22.
             g.DrawRectangle(Borderpen, 0, 0, this.Width-1, this.Height-1);
 
-            Font f = this.Font ;
-             
-            SizeF sizef;
-            sizef = new SizeF();
-            sizef = e.Graphics.MeasureString(this.Text, f);
+            SizeF sizef = g.MeasureString(this.Text, this.Font);
             float x = 0f; float y = 0f;
 
             // Centring only happens when the caption fits; text wider or taller than the control
@@ -249,9 +243,9 @@ namespace ColorControls
             if( sizef.Height < this.Height)
             y = (this.Height - sizef.Height) / 2;
 
-            g.DrawString(this.Text, f, txtbrush, x, y);
+            g.DrawString(this.Text, this.Font, txtbrush, x, y);
 
-            brush.Dispose(); txtbrush.Dispose(); Txtpen.Dispose(); Borderpen.Dispose();
+            brush.Dispose(); txtbrush.Dispose(); Borderpen.Dispose();
 
         }
         #endregion

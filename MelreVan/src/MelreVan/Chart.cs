@@ -12,19 +12,16 @@ namespace MelreVan
 		}
 		public int calcX( double i, double X )
 		{
-			int a = base.Width;
 			// Leaves 4 px on the left and 2 px on the right, and rounds to the nearest pixel. For
 			// example, Width 306, X 30 and i 15 give 154.
-			return 4+(int)((a - 2-4)/X*i+0.5);
+			return 4+(int)((Width - 2-4)/X*i+0.5);
 		}
 		public int calcY( double y, double Y, double y0 )
 		{
-			int a = Height;
-			return (int)(a - a/Y*(y-y0));
+			return (int)(Height - Height/Y*(y-y0));
 		}
 		protected override void OnPaint( PaintEventArgs e )
 		{
-			Rectangle client = new Rectangle( 0, 0, Width, Height );
 			e.Graphics.FillRectangle( Brushes.Black, 0, 0, Width, Height );
 			e.Graphics.DrawRectangle( red_pen, 0, 0, Width-1, Height-1 );
 
@@ -135,8 +132,6 @@ namespace MelreVan
 				else
 					str = String.Format( format, d );
 				SizeF	a = g.MeasureString( str, PriceScaleFont );
-				int s = (int)a.Width+2;
-				s = base.Width-s;
 				// Skips a label that would run past the bottom edge.
 				if( y-2+a.Height < base.Height )
 					DrawStringClearly( g, str, PriceScaleFont, b_PriceScaleBrush, 2, y-1 );
@@ -204,8 +199,7 @@ namespace MelreVan
 				}
 				if( d > y0+Y )
 					break;
-				Pen e = p_PriceScale_Line;
-				g.DrawLine( e, 0, calcY( d, Y, y0 ), Width-1, calcY( d, Y, y0 ) );
+				g.DrawLine( p_PriceScale_Line, 0, calcY( d, Y, y0 ), Width-1, calcY( d, Y, y0 ) );
 				j++;
 			}
 		}
@@ -225,13 +219,12 @@ namespace MelreVan
 		public static void DrawStringClearly( Graphics g, string str, Font f, Brush b, int x, int y )
 		{
 			// Six black offset copies form an outline so the text stays readable over gridlines.
-			Brush blackBrush = Brushes.Black;
-			g.DrawString( str, f, blackBrush, x+1, y );
-			g.DrawString( str, f, blackBrush, x+1, y-1 );
-			g.DrawString( str, f, blackBrush, x, y+1 );
-			g.DrawString( str, f, blackBrush, x, y-1 );
-			g.DrawString( str, f, blackBrush, x-1, y+1 );
-			g.DrawString( str, f, blackBrush, x-1, y );
+			g.DrawString( str, f, Brushes.Black, x+1, y );
+			g.DrawString( str, f, Brushes.Black, x+1, y-1 );
+			g.DrawString( str, f, Brushes.Black, x, y+1 );
+			g.DrawString( str, f, Brushes.Black, x, y-1 );
+			g.DrawString( str, f, Brushes.Black, x-1, y+1 );
+			g.DrawString( str, f, Brushes.Black, x-1, y );
 			g.DrawString( str, f, b, x, y );
 		}
 	}

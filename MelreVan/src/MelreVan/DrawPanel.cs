@@ -57,7 +57,7 @@ namespace MelreVan
 			this.l_LastTradeTime=new Label();
 
 			this.NewsButton=new ColorButton();
-			this.ScaleButton=new ColorButton();;
+			this.ScaleButton=new ColorButton();
 			
 			NewsButton.Parent = this;
 			ScaleButton.Parent = this;
@@ -76,7 +76,7 @@ namespace MelreVan
 			l_LastTradeTime.Parent = this;
 
 			ll_vol.Font = new Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
-			ll_vol.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(224)), ((System.Byte)(224)), ((System.Byte)(224)));
+			ll_vol.ForeColor = System.Drawing.Color.FromArgb(224, 224, 224);
 			ll_vol.Bounds = new System.Drawing.Rectangle(0, 88 ,40, 16);
 			ll_vol.Text = "Volume";
 
@@ -89,7 +89,7 @@ namespace MelreVan
 			l_change.Bounds=new Rectangle(40,72,86,16);
 
 			ll_change.Font = new Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
-			ll_change.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(224)), ((System.Byte)(224)), ((System.Byte)(224)));
+			ll_change.ForeColor = System.Drawing.Color.FromArgb(224, 224, 224);
 			ll_change.Bounds = new System.Drawing.Rectangle(0, 72, 40, 16);
 			ll_change.Text = "Change";
 			
@@ -99,7 +99,7 @@ namespace MelreVan
 			l_low.Bounds=new Rectangle(40,56 ,86,16);
 
 			ll_low.Font = new Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
-			ll_low.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(224)), ((System.Byte)(224)), ((System.Byte)(224)));
+			ll_low.ForeColor = System.Drawing.Color.FromArgb(224, 224, 224);
 			ll_low.Bounds = new System.Drawing.Rectangle(0, 56,32,16);
 			ll_low.Text = "Low";
 
@@ -108,7 +108,7 @@ namespace MelreVan
 			l_high.Bounds=new Rectangle(40,40 ,86,16);
 
 			ll_high.Font = new Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
-			ll_high.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(224)), ((System.Byte)(224)), ((System.Byte)(224)));
+			ll_high.ForeColor = System.Drawing.Color.FromArgb(224, 224, 224);
 			ll_high.Bounds = new System.Drawing.Rectangle(0, 40,32,16);
 			ll_high.Text = "High";
 
@@ -123,12 +123,12 @@ namespace MelreVan
 			l_symbol.TextAlign = System.Drawing.ContentAlignment.TopCenter;
 
 			ll_LastTradeTime.Font = new Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
-			ll_LastTradeTime.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(224)), ((System.Byte)(224)), ((System.Byte)(224)));
+			ll_LastTradeTime.ForeColor = System.Drawing.Color.FromArgb(224, 224, 224);
 			ll_LastTradeTime.Bounds = new System.Drawing.Rectangle(0, 104 ,52, 16);
 			ll_LastTradeTime.Text = "Last Trade";
 
 			l_LastTradeTime.Font = new Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold);
-			l_LastTradeTime.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(224)), ((System.Byte)(224)), ((System.Byte)(224)));
+			l_LastTradeTime.ForeColor = System.Drawing.Color.FromArgb(224, 224, 224);
 			l_LastTradeTime.Bounds = new System.Drawing.Rectangle(52,104,48,16);
 
 			this.NewsButton.Font =new Font("Arial Narrow", 8.25F, System.Drawing.FontStyle.Regular);
@@ -156,7 +156,7 @@ namespace MelreVan
 		
 		private void InitializeComponent()
 		{
-			this.BackColor=System.Drawing.Color.FromArgb(((System.Byte)(32)), ((System.Byte)(32)), ((System.Byte)(32)));
+			this.BackColor=System.Drawing.Color.FromArgb(32, 32, 32);
 			this.Size=new System.Drawing.Size(238, 118); 
 		}
 		
@@ -326,7 +326,7 @@ namespace MelreVan
 			l_LastTradeTime.Parent = this;
 
 			ll_vol.Font = new Font("Arial Narrow", 8.25F, System.Drawing.FontStyle.Regular);
-			ll_vol.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(224)), ((System.Byte)(224)), ((System.Byte)(224)));
+			ll_vol.ForeColor = System.Drawing.Color.FromArgb(224, 224, 224);
 			ll_vol.Bounds = new System.Drawing.Rectangle(8, 88, 40, 16);
 			ll_vol.Text = "Volume";
 
@@ -339,7 +339,7 @@ namespace MelreVan
 			l_change.Bounds=new Rectangle(48, 72, 86, 16);
 
 			ll_change.Font =new Font("Arial Narrow", 8.25F, System.Drawing.FontStyle.Regular);
-			ll_change.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(224)), ((System.Byte)(224)), ((System.Byte)(224)));
+			ll_change.ForeColor = System.Drawing.Color.FromArgb(224, 224, 224);
 			ll_change.Bounds = new System.Drawing.Rectangle(8, 72, 40, 16);
 			ll_change.Text = "Change";
 
@@ -347,7 +347,7 @@ namespace MelreVan
 			l_low.ForeColor = System.Drawing.Color.White;
 			l_low.Bounds=new Rectangle(48, 56, 86, 16);
 			ll_low.Font =new Font("Arial Narrow", 8.25F, System.Drawing.FontStyle.Regular);
-			ll_low.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(224)), ((System.Byte)(224)), ((System.Byte)(224)));
+			ll_low.ForeColor = System.Drawing.Color.FromArgb(224, 224, 224);
 			ll_low.Bounds = new System.Drawing.Rectangle(8, 56, 32, 16);
 			ll_low.Text = "Low";
 
@@ -355,7 +355,7 @@ namespace MelreVan
 			l_high.ForeColor = System.Drawing.Color.White;
 			l_high.Bounds=new Rectangle(48, 40, 86, 16);
 			ll_high.Font =new Font("Arial Narrow", 8.25F, System.Drawing.FontStyle.Regular);
-			ll_high.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(224)), ((System.Byte)(224)), ((System.Byte)(224)));
+			ll_high.ForeColor = System.Drawing.Color.FromArgb(224, 224, 224);
 			ll_high.Bounds = new System.Drawing.Rectangle(8, 40, 32, 16);
 			ll_high.Text = "High";
 
@@ -370,12 +370,12 @@ namespace MelreVan
 			l_symbol.TextAlign = System.Drawing.ContentAlignment.TopCenter;
 
 			ll_LastTradeTime.Font =new Font("Arial Narrow", 8.25F, System.Drawing.FontStyle.Regular);
-			ll_LastTradeTime.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(224)), ((System.Byte)(224)), ((System.Byte)(224)));
+			ll_LastTradeTime.ForeColor = System.Drawing.Color.FromArgb(224, 224, 224);
 			ll_LastTradeTime.Bounds = new System.Drawing.Rectangle(8, 104, 52, 16);
 			ll_LastTradeTime.Text = "Last Trade";
 
 			l_LastTradeTime.Font =new Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
-			l_LastTradeTime.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(224)), ((System.Byte)(224)), ((System.Byte)(224)));
+			l_LastTradeTime.ForeColor = System.Drawing.Color.FromArgb(224, 224, 224);
 			l_LastTradeTime.Bounds = new System.Drawing.Rectangle(60, 104, 48, 16);
 		}
 		

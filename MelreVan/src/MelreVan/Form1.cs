@@ -952,8 +952,7 @@ namespace MelreVan
             // if UseProxy is set, create WebProxy and set to global
             if(settings.GetBool("UseProxy"))
             {
-                WebProxy myProxy =new WebProxy(settings.GetString("ProxyServer"), settings.GetInt("PortNum"));
-                System.Net.GlobalProxySelection.Select = myProxy;
+                System.Net.GlobalProxySelection.Select = new WebProxy(settings.GetString("ProxyServer"), settings.GetInt("PortNum"));
             }
 
             bRealtimeECN=settings.GetBool("UseRealtimeECN");
@@ -1160,25 +1159,19 @@ f=sl9c6b1a3ohgv&e=.csv
                             args[i]=args[i].Replace("\"", "");
                         }
         
-                        string symbol=args[0];
-                        symbol=symbol.ToUpper();
-
                         // Price
-                        string cur_str=args[1];
                         try
                         {
-                            float price=System.Convert.ToSingle(cur_str);
-                            rdc.current_price=price;
+                            rdc.current_price=System.Convert.ToSingle(args[1]);
                         }
                         catch(Exception)
                         {
                         }
 
                         // Change from yesterday
-                        string change=args[2];
                         try
                         {
-                            rdc.today_change=System.Convert.ToSingle(change);
+                            rdc.today_change=System.Convert.ToSingle(args[2]);
                             // Percent change is taken against the previous close, which is price
                             // minus change. For example, price 10.5 and change 0.5 give 0.5 / 10 ×
                             // 100 = 5.00. This uses current_price, so the price field has to be
@@ -1190,60 +1183,54 @@ f=sl9c6b1a3ohgv&e=.csv
                         }
 
                         // Bid
-                        string bid=args[3];
                         try
                         {
-                            rdc.current_bid=System.Convert.ToSingle(bid);
+                            rdc.current_bid=System.Convert.ToSingle(args[3]);
                         }
                         catch(Exception)
                         {
                         }
 
                         // Ask
-                        string ask=args[4];
                         try
                         {
-                            rdc.current_ask=System.Convert.ToSingle(ask);
+                            rdc.current_ask=System.Convert.ToSingle(args[4]);
                         }
                         catch(Exception)
                         {
                         }			
 
                         // Open
-                        string _open=args[5];
                         try
                         {
-                            rdc.today_open=System.Convert.ToSingle(_open);
+                            rdc.today_open=System.Convert.ToSingle(args[5]);
                         }
                         catch(Exception)
                         {
                         }		
 
                         // High
-                        string _high=args[6];
                         try
                         {
-                            rdc.today_high=System.Convert.ToSingle(_high);
+                            rdc.today_high=System.Convert.ToSingle(args[6]);
                         }
                         catch(Exception)
                         {
                         }		
 
                         // Low
-                        string _low=args[7];
                         try
                         {
-                            rdc.today_low=System.Convert.ToSingle(_low);
+                            rdc.today_low=System.Convert.ToSingle(args[7]);
                         }
                         catch(Exception)
                         {
                         }		
 
                         // Volume
-                        string volume=args[8];
                         try
                         {
-                            rdc.today_vol=System.Convert.ToInt64(volume);
+                            rdc.today_vol=System.Convert.ToInt64(args[8]);
                         }
                         catch(Exception)
                         {
@@ -1253,11 +1240,10 @@ f=sl9c6b1a3ohgv&e=.csv
                         // Date
                         int month=0, day=0, year=0;
                         int hour=0, min=0;
-                        string trade_date=args[9];
                         string[] date_parts;
                         try
                         {
-                            date_parts=trade_date.Split(SLASH);
+                            date_parts=args[9].Split(SLASH);
                             month=System.Convert.ToInt32(date_parts[0]);
                             day=System.Convert.ToInt32(date_parts[1]);
                             year=System.Convert.ToInt32(date_parts[2]);
@@ -1311,7 +1297,6 @@ f=sl9c6b1a3ohgv&e=.csv
                             {
                                 if(dt < rdc[rdc.Length-1].dt)
                                 {
-                                    DateTime _lastDate=rdc[rdc.Length-1].dt;
                                     // Ticks divided by 600,000,000 gives whole minutes, since one
                                     // minute is 60 × 10,000,000 ticks. If the new time is more
                                     // than 660 minutes (11 hours) before the last stored point, a
@@ -1320,7 +1305,7 @@ f=sl9c6b1a3ohgv&e=.csv
                                     // date is 1,425 minutes back, so it becomes 00:05 of the next
                                     // day. A smaller step back keeps its date and is passed to Set
                                     // as it is.
-                                    if(((_lastDate.Ticks-dt.Ticks)/(600000000)) > 660)
+                                    if(((rdc[rdc.Length-1].dt.Ticks-dt.Ticks)/(600000000)) > 660)
                                         dt=dt.AddDays(1);
                                 } 
                             }
@@ -1365,37 +1350,34 @@ f=sl9c6b1a3ohgv&e=.csv
 
             Stream stream;
 
+            try
             {
-                sr=null;
-                try
+                HttpWebRequest req=(HttpWebRequest) WebRequest.Create(url);
+                // Requests are sent as HTTP/1.0.
+                req.ProtocolVersion = HttpVersion.Version10;
+                HttpWebResponse resp=(HttpWebResponse)req.GetResponse();
+                stream=resp.GetResponseStream();
+                
+                Encoding responseEncoding;
+                // Uses the response's ContentEncoding as the text encoding name when it is
+                // present, and falls back to ASCII otherwise.
+                if (resp.ContentEncoding.Length > 0)
                 {
-                    HttpWebRequest req=(HttpWebRequest) WebRequest.Create(url);
-                    // Requests are sent as HTTP/1.0.
-                    req.ProtocolVersion = HttpVersion.Version10;
-                    HttpWebResponse resp=(HttpWebResponse)req.GetResponse();
-                    stream=resp.GetResponseStream();
-                    
-                    Encoding responseEncoding;
-                    // Uses the response's ContentEncoding as the text encoding name when it is
-                    // present, and falls back to ASCII otherwise.
-                    if (resp.ContentEncoding.Length > 0)
-                    {
-                        responseEncoding = System.Text.Encoding.GetEncoding(resp.ContentEncoding);
-                    }
-                    else
-                    {
-                        responseEncoding = System.Text.Encoding.GetEncoding("ascii");
-                    }
+                    responseEncoding = System.Text.Encoding.GetEncoding(resp.ContentEncoding);
+                }
+                else
+                {
+                    responseEncoding = System.Text.Encoding.GetEncoding("ascii");
+                }
 
-                    sr = new StreamReader(stream, responseEncoding);
-                    return sr;
-                }
-                catch(Exception)
-                {
-                    // Every failure yields null, so callers only need a null check.
-                    if(sr!=null) sr.Close();
-                    sr=null;
-                }
+                sr = new StreamReader(stream, responseEncoding);
+                return sr;
+            }
+            catch(Exception)
+            {
+                // Every failure yields null, so callers only need a null check.
+                if(sr!=null) sr.Close();
+                sr=null;
             }
             return sr;
         }
@@ -1450,25 +1432,19 @@ f=sl1c1baohgv&e=.csv
                             args[i]=args[i].Replace("\"", "");
                         }
         
-                        string symbol=args[0];
-                        symbol=symbol.ToUpper();
-
                         // Price
-                        string cur_str=args[1];
                         try
                         {
-                            float price=System.Convert.ToSingle(cur_str);
-                            rdc.current_price=price;
+                            rdc.current_price=System.Convert.ToSingle(args[1]);
                         }
                         catch(Exception)
                         {
                         }
 
                         // Change from yesterday
-                        string change=args[2];
                         try
                         {
-                            rdc.today_change=System.Convert.ToSingle(change);
+                            rdc.today_change=System.Convert.ToSingle(args[2]);
                             // Previous close is price minus change. Price 20 and change -1 give -1
                             // / 21 × 100 = -4.76.
                             rdc.today_change_per=(float) Math.Round(rdc.today_change/ (rdc.current_price-rdc.today_change) *100, 2);
@@ -1478,60 +1454,54 @@ f=sl1c1baohgv&e=.csv
                         }
 
                         // Bid
-                        string bid=args[3];
                         try
                         {
-                            rdc.current_bid=System.Convert.ToSingle(bid);
+                            rdc.current_bid=System.Convert.ToSingle(args[3]);
                         }
                         catch(Exception)
                         {
                         }
 
                         // Ask
-                        string ask=args[4];
                         try
                         {
-                            rdc.current_ask=System.Convert.ToSingle(ask);
+                            rdc.current_ask=System.Convert.ToSingle(args[4]);
                         }
                         catch(Exception)
                         {
                         }			
 
                         // Open
-                        string _open=args[5];
                         try
                         {
-                            rdc.today_open=System.Convert.ToSingle(_open);
+                            rdc.today_open=System.Convert.ToSingle(args[5]);
                         }
                         catch(Exception)
                         {
                         }		
 
                         // High
-                        string _high=args[6];
                         try
                         {
-                            rdc.today_high=System.Convert.ToSingle(_high);
+                            rdc.today_high=System.Convert.ToSingle(args[6]);
                         }
                         catch(Exception)
                         {
                         }		
 
                         // Low
-                        string _low=args[7];
                         try
                         {
-                            rdc.today_low=System.Convert.ToSingle(_low);
+                            rdc.today_low=System.Convert.ToSingle(args[7]);
                         }
                         catch(Exception)
                         {
                         }		
 
                         // Volume
-                        string volume=args[8];
                         try
                         {
-                            rdc.today_vol=System.Convert.ToInt64(volume);
+                            rdc.today_vol=System.Convert.ToInt64(args[8]);
                         }
                         catch(Exception)
                         {
@@ -1541,11 +1511,10 @@ f=sl1c1baohgv&e=.csv
                         // Date
                         int month=0, day=0, year=0;
                         int hour=0, min=0;
-                        string trade_date=args[9];
                         string[] date_parts;
                         try
                         {
-                            date_parts=trade_date.Split(SLASH);
+                            date_parts=args[9].Split(SLASH);
                             month=System.Convert.ToInt32(date_parts[0]);
                             day=System.Convert.ToInt32(date_parts[1]);
                             year=System.Convert.ToInt32(date_parts[2]);
@@ -1594,12 +1563,11 @@ f=sl1c1baohgv&e=.csv
                             {
                                 if(dt < rdc[rdc.Length-1].dt)
                                 {
-                                    DateTime _lastDate=rdc[rdc.Length-1].dt;
                                     // Same rollover rule as the real-time parser: 600,000,000
                                     // ticks is one minute. A new point more than 660 minutes (11
                                     // hours) before the last stored point is moved one day
                                     // forward.
-                                    if(((_lastDate.Ticks-dt.Ticks)/(600000000)) > 660)
+                                    if(((rdc[rdc.Length-1].dt.Ticks-dt.Ticks)/(600000000)) > 660)
                                         dt=dt.AddDays(1);
                                 } 
                             }
@@ -1875,9 +1843,7 @@ f=sl1c1baohgv&e=.csv
             for(int i=0; i<StockData.stocks.Count; i++)
             {
                 RTDataCollection rdc=(RTDataCollection) StockData.stocks[i];
-                string txt=rdc.symbol;
-
-                SymbolListView.Items.Add(new ListViewItem(txt));
+                SymbolListView.Items.Add(new ListViewItem(rdc.symbol));
             }
 
             SymbolListView.Visible=true;
@@ -1981,8 +1947,7 @@ f=sl1c1baohgv&e=.csv
             IEnumerator s =si.GetEnumerator();
             // Returns quietly if nothing is selected.
             if(!s.MoveNext()) return;
-            int n=(int) s.Current;
-            current_idx=n;
+            current_idx=(int) s.Current;
             refresh();
 
             // The toggle button is released to match the list being hidden.
@@ -2112,7 +2077,7 @@ f=sl1c1baohgv&e=.csv
                 BinaryWriter bw=new BinaryWriter(fs);
 
                 // Version marker 100. LoadData rejects any file that does not start with it.
-                bw.Write((int) 100);
+                bw.Write(100);
                 StockData.write(bw);
 
                 bw.Close();
@@ -2141,25 +2106,22 @@ f=sl1c1baohgv&e=.csv
                     fs=new FileStream(name, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 20000);
                     BinaryReader br=new BinaryReader(fs);
 
-
+                    int ver=br.ReadInt32();
+                    // Rejects files that do not start with the marker written by SaveData.
+                    if(ver != 100)
                     {
-                        int ver=br.ReadInt32();
-                        // Rejects files that do not start with the marker written by SaveData.
-                        if(ver != 100)
-                        {
-                            MessageBox.Show("File not recognizable");
-                            br.Close();
-                            fs.Close();
-                            return false;
-                        }
-
-                        StockData.read(br);
-
+                        MessageBox.Show("File not recognizable");
                         br.Close();
                         fs.Close();
-
-                        return true;
+                        return false;
                     }
+
+                    StockData.read(br);
+
+                    br.Close();
+                    fs.Close();
+
+                    return true;
                 }
                 catch(Exception)
                 {
@@ -2211,8 +2173,7 @@ f=sl1c1baohgv&e=.csv
             // As at start, an empty server means no proxy and a port that is not a number reads as 0.
             if(f.UseProxyCheckBox.Checked && f.ProxyServerEdit.Text.Length>0)
             {
-                WebProxy proxy=new WebProxy(f.ProxyServerEdit.Text, settings.GetInt("PortNum"));
-                System.Net.GlobalProxySelection.Select = proxy;
+                System.Net.GlobalProxySelection.Select = new WebProxy(f.ProxyServerEdit.Text, settings.GetInt("PortNum"));
             }
             else
             {

@@ -132,7 +132,7 @@ namespace MelreVan
 			get{
 				int n=startIndex+index;
 				if (n < 0) return collection[0];
-				return collection[startIndex+index];
+				return collection[n];
 			}
 		}
 		/// <summary>
@@ -175,10 +175,9 @@ namespace MelreVan
 						return;
 					}
 					DateTime start=collection[0].dt;
-					DateTime end=dt;
 					// If the span from the first sample reaches MAX_MINUTES, the buffer would
 					// overflow, so it restarts with this sample alone.
-					diff=(int)((end.Ticks-start.Ticks)/600000000);
+					diff=(int)((dt.Ticks-start.Ticks)/600000000);
 					
 					if (diff >= MAX_MINUTES)
 					{
@@ -188,14 +187,13 @@ namespace MelreVan
 					}
 
 					start=collection[Count- 1].dt;
-					end=dt;
 					// Gap of under one minute gives newdiff 0, so nothing is appended and the
 					// price is dropped. For a 3-minute gap, two slots repeat the old price and the
 					// third takes p.
-					int newdiff=(int)((end.Ticks-start.Ticks)/600000000);
+					int newdiff=(int)((dt.Ticks-start.Ticks)/600000000);
 					for(int i=0;i<newdiff;i++)
 					{
-						collection[Count+i].dt=start.AddMinutes((double)(i+ 1));
+						collection[Count+i].dt=start.AddMinutes(i+1);
 						collection[Count+i].price=collection[Count-1].price;
 					}
 					if (newdiff > 0)
