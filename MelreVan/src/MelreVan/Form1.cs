@@ -1297,15 +1297,13 @@ f=sl9c6b1a3ohgv&e=.csv
                             {
                                 if(dt < rdc[rdc.Length-1].dt)
                                 {
-                                    // Ticks divided by 600,000,000 gives whole minutes, since one
-                                    // minute is 60 × 10,000,000 ticks. If the new time is more
-                                    // than 660 minutes (11 hours) before the last stored point, a
-                                    // day is added so the series keeps moving forward. For
-                                    // example, a last point at 23:50 followed by 00:05 on the same
-                                    // date is 1,425 minutes back, so it becomes 00:05 of the next
-                                    // day. A smaller step back keeps its date and is passed to Set
-                                    // as it is.
-                                    if(((rdc[rdc.Length-1].dt.Ticks-dt.Ticks)/(600000000)) > 660)
+                                    // If the new time is more than 660 minutes (11 hours) before
+                                    // the last stored point, a day is added so the series keeps
+                                    // moving forward. For example, a last point at 23:50 followed
+                                    // by 00:05 on the same date is 1,425 minutes back, so it
+                                    // becomes 00:05 of the next day. A smaller step back keeps its
+                                    // date and is passed to Set as it is.
+                                    if(((rdc[rdc.Length-1].dt.Ticks-dt.Ticks)/TimeSpan.TicksPerMinute) > 660)
                                         dt=dt.AddDays(1);
                                 } 
                             }
@@ -1563,11 +1561,10 @@ f=sl1c1baohgv&e=.csv
                             {
                                 if(dt < rdc[rdc.Length-1].dt)
                                 {
-                                    // Same rollover rule as the real-time parser: 600,000,000
-                                    // ticks is one minute. A new point more than 660 minutes (11
-                                    // hours) before the last stored point is moved one day
-                                    // forward.
-                                    if(((rdc[rdc.Length-1].dt.Ticks-dt.Ticks)/(600000000)) > 660)
+                                    // Same rollover rule as the real-time parser: a new point more
+                                    // than 660 minutes (11 hours) before the last stored point is
+                                    // moved one day forward.
+                                    if(((rdc[rdc.Length-1].dt.Ticks-dt.Ticks)/TimeSpan.TicksPerMinute) > 660)
                                         dt=dt.AddDays(1);
                                 } 
                             }
@@ -2202,9 +2199,9 @@ f=sl1c1baohgv&e=.csv
 
         private void Form1_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            switch(e.KeyValue)
+            switch(e.KeyCode)
             {
-                case 37: // Left
+                case Keys.Left:
 
                     // Left and right move by one page: 1, 2 or 4 stocks depending on the view.
                     // Left clamps at 0.
@@ -2212,7 +2209,7 @@ f=sl1c1baohgv&e=.csv
                     if(current_idx<0) current_idx=0;
                     refresh();
                     break;
-                case 39: // Right
+                case Keys.Right:
                     // Paging right happens only if the next page starts inside the list. Otherwise
                     // the index is unchanged.
                     if(current_idx + current_mode < StockData.stocks.Count)
@@ -2222,7 +2219,7 @@ f=sl1c1baohgv&e=.csv
                     }
                     break;
                 // When Up is already at the top, the index is clamped and no redraw happens.
-                case 38: // Up
+                case Keys.Up:
                     current_idx--;
                     if(current_idx<0)
                     { 
@@ -2231,7 +2228,7 @@ f=sl1c1baohgv&e=.csv
                     else
                         refresh();
                     break;
-                case 40: // Down
+                case Keys.Down:
                     if(current_idx+1 < StockData.stocks.Count)
                     {
                         current_idx++;

@@ -164,10 +164,9 @@ namespace MelreVan
 				// existing sample.
 				if (collection[Count - 1].dt < dt)
 				{
-					// 600000000 ticks is one minute, because a tick is 100 ns. A gap of more than
-					// 660 minutes since the last sample is taken as a new session and the history
-					// restarts.
-					int diff=(int)((dt.Ticks-collection[Count-1].dt.Ticks)/600000000);
+					// A gap of more than 660 minutes since the last sample is taken as a new session
+					// and the history restarts.
+					int diff=(int)((dt.Ticks-collection[Count-1].dt.Ticks)/TimeSpan.TicksPerMinute);
 					if (diff >660)
 					{
 						Count = 0;
@@ -177,7 +176,7 @@ namespace MelreVan
 					DateTime start=collection[0].dt;
 					// If the span from the first sample reaches MAX_MINUTES, the buffer would
 					// overflow, so it restarts with this sample alone.
-					diff=(int)((dt.Ticks-start.Ticks)/600000000);
+					diff=(int)((dt.Ticks-start.Ticks)/TimeSpan.TicksPerMinute);
 					
 					if (diff >= MAX_MINUTES)
 					{
@@ -190,7 +189,7 @@ namespace MelreVan
 					// Gap of under one minute gives newdiff 0, so nothing is appended and the
 					// price is dropped. For a 3-minute gap, two slots repeat the old price and the
 					// third takes p.
-					int newdiff=(int)((dt.Ticks-start.Ticks)/600000000);
+					int newdiff=(int)((dt.Ticks-start.Ticks)/TimeSpan.TicksPerMinute);
 					for(int i=0;i<newdiff;i++)
 					{
 						collection[Count+i].dt=start.AddMinutes(i+1);
