@@ -166,7 +166,7 @@ namespace ColorControls
 
         #endregion
 
-        #region Function Prorotype
+        #region Methods
         public ColorButton()
 		{
 			m_state = ColorButton.States.Normal; 

@@ -303,7 +303,6 @@ namespace MelreVan
             refresh();
         }
 
-        #region Windows Form Designer generated code
         public static Settings settings;
 
         protected static string symbols=null;
@@ -591,6 +590,7 @@ namespace MelreVan
         }
 
 
+        #region Windows Form Designer generated code
         /// <summary>
         /// Required method for Designer support - do not modify
         /// the contents of this method with the code editor.

@@ -21,7 +21,7 @@ namespace Pririlor
 
 		public const int ANSI_CHARSET = 0;            
 		public const int DEFAULT_CHARSET = 1;           
-		public const int GB2313_CHARSET = 134;
+		public const int GB2312_CHARSET = 134;
 		public const int CHINESEBIG5_CHARSET = 136;
 		public const int GREEK_CHARSET   = 161;
 		public const int TURKISH_CHARSET = 162;
